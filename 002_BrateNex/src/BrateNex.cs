@@ -294,13 +294,12 @@ namespace BrateNex
                             #endregion
                             break;
                         case "是否":
-                            // Same rule as 勾选, but "false" must be lower case here. With Cfalse
-                            // set and Spacing above 0, a false value puts the tick Spacing units
-                            // to the right, e.g. in a "No" box.
+                            // Same rule as 勾选. With Cfalse set and Spacing above 0, a false
+                            // value puts the tick Spacing units to the right, e.g. in a "No" box.
                             x = true;
                             if (value != "0")
                             {
-                                if (value != "false")
+                                if (value.ToLower() != "false")
                                 {
                                     x = false;
                                 }
@@ -320,8 +319,8 @@ namespace BrateNex
                             }
                             break;
                         case "图片":
-                            // The template Value is the image file path. Width and Height must
-                            // both be above 0, since DrawImage needs a size.
+                            // The template Value is the image file path. Without Width and
+                            // Height the image is drawn at its own size.
                             Image image = Image.FromFile(pcd.Value);
                             if (null != image)
                             {
@@ -406,8 +405,7 @@ namespace BrateNex
 
         private void DrawImage(Graphics g, Point point, Size? size, Image image)
         {
-            // Callers must pass a size; a null size throws here.
-            Rectangle drawBounds = new Rectangle(point, size.Value);
+            Rectangle drawBounds = new Rectangle(point, size ?? image.Size);
             g.DrawImage(image, drawBounds);
         }
 
