@@ -21,13 +21,7 @@ namespace Tests
         [Fact]
         public void AnswersTheSafetyHandshake()
         {
-            IObjectSafety control = new BrateNexTool();
-            SafetyHandshake.Check((Guid iid, out int enabled) =>
-            {
-                int supported = 0;
-                enabled = 0;
-                return control.GetInterfaceSafetyOptions(ref iid, ref supported, ref enabled);
-            }, (Guid iid, int option) => control.SetInterfaceSafetyOptions(ref iid, option, option));
+            SafetyHandshake.Check(new BrateNexTool());
         }
 
         [Fact]
