@@ -69,6 +69,8 @@ namespace Tests
             Assert.Equal("", result);
             Assert.Equal(new[] { "乙", "丙" }, pdf.Pages.Select(p => p.Single().Text));
             Assert.InRange(pdf.Pages[0][0].X, 30, 32);
+            // 200 mm
+            Assert.InRange(pdf.PageWidth, 566, 568);
         }
 
         [Fact]
@@ -80,6 +82,10 @@ namespace Tests
             tool = Load("badcode", "{\"name\":\"a\",\"dataType\":\"条形码\",\"codeType\":\"QRCODE\"}");
             tool.AddPrintData("a=1");
             Assert.Contains("QRCODE", tool.Print("badcode"));
+
+            tool = Load("badcode", "{\"name\":\"a\",\"dataType\":\"条形码\",\"codeType\":\"CODE128\"}");
+            tool.AddPrintData("a=条码");
+            Assert.NotEqual("", tool.Print("badcode"));
         }
 
         private static PrintedPdf Print(BrateNexTool tool, params string[] records)
@@ -115,14 +121,16 @@ namespace Tests
         public void SpacesPostcodesAndFillsCapitalSlots()
         {
             BrateNexTool tool = Load("fields", "{\"name\":\"zip\",\"dataType\":\"邮编\",\"jg\":\"15\",\"left\":\"20\",\"top\":\"20\"},"
-                + "{\"name\":\"cap\",\"dataType\":\"金额大写\",\"formatString\":\"ABCDEF\",\"jg\":\"25\",\"width\":\"150\",\"left\":\"20\",\"top\":\"60\"}");
-            PrintedPdf pdf = Print(tool, "zip=100080||cap=305", "zip=1||cap=0");
+                + "{\"name\":\"cap\",\"dataType\":\"金额大写\",\"formatString\":\"ABCDEF\",\"jg\":\"25\",\"width\":\"150\",\"left\":\"20\",\"top\":\"60\"},"
+                + "{\"name\":\"big\",\"dataType\":\"金额大写\",\"jg\":\"25\",\"width\":\"200\",\"left\":\"20\",\"top\":\"100\"}");
+            PrintedPdf pdf = Print(tool, "zip=100080||cap=305||big=1234567", "zip=1||cap=0");
 
             Assert.Equal(new double[] { 20, 35, 50, 65, 80, 95 }, pdf.Line(0, 23).Select(w => Math.Floor(w.X)));
             Assert.Equal("100080", string.Concat(pdf.Line(0, 23).Select(w => w.Text)));
             Assert.Equal(new[] { "A", "B", "C", "叁", "零", "伍" }, pdf.Line(0, 63).Select(w => w.Text));
             Assert.Equal(new double[] { 45, 70, 95, 120, 145, 170 }, pdf.Line(0, 63).Select(w => Math.Floor(w.X)));
             Assert.Empty(pdf.Line(1, 63));
+            Assert.Equal(new[] { "壹", "贰", "叁", "肆", "伍", "陸", "柒" }, pdf.Line(0, 103).Select(w => w.Text));
         }
 
         [Fact]

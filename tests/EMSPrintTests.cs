@@ -1,4 +1,5 @@
 using System;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -124,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PreviewShowsTheDialogInsteadOfPrinting()
+        public void PreviewShowsTheDialogAndPrintsFromIt()
         {
             EMSPrint control = Control(15, 8);
             Add(control, "李四", "北京", "上海", "");
@@ -136,14 +137,23 @@ namespace Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    shown = shown || form is PrintPreviewDialog;
+                    PrintPreviewDialog dialog = form as PrintPreviewDialog;
+                    if (dialog != null && !shown)
+                    {
+                        // 预览已画过全部标签，再按“打印”：对话框用文档原来的打印控制器打印（本机 Mono 的按钮未实现）
+                        shown = true;
+                        dialog.Document.PrintController = new StandardPrintController();
+                        dialog.Document.Print();
+                    }
                     form.Close();
                 }
             };
             timer.Start();
-            Assert.Equal(0, control.print());
+            PrintedPdf pdf = PrintedPdf.Capture(() => Assert.Equal(0, control.print()));
             timer.Stop();
+
             Assert.True(shown);
+            Assert.Contains(pdf.Pages[0], w => w.Text == "李四");
         }
     }
 }

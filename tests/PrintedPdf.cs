@@ -20,6 +20,7 @@ namespace Tests
     {
         public string File;
         public List<List<Word>> Pages = new List<List<Word>>();
+        public double PageWidth;
 
         public class Word
         {
@@ -45,6 +46,7 @@ namespace Tests
                 {
                     PrintedPdf pdf = new PrintedPdf();
                     pdf.File = file;
+                    pdf.PageWidth = double.Parse(Regex.Match(xml, "<page width=\"([0-9.]+)\"").Groups[1].Value, CultureInfo.InvariantCulture);
                     foreach (Match m in Regex.Matches(xml, "<page |<word xMin=\"([0-9.]+)\" yMin=\"([0-9.]+)\"[^>]*>([^<]*)</word>"))
                     {
                         if (m.Value == "<page ")

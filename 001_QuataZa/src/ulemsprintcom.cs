@@ -194,7 +194,7 @@ namespace QuataZa
                 for (int i = 0; i < count; i++)
                 {
                     object a = ps[i];
-                    string pname = (string)a;
+                    string pname = ((string)a).Replace(@"\", @"\\").Replace(@"""", @"\""");
                     if (i != count - 1)
                     {
                         p += @"""name" + i + @""":""" + pname + @""",";
@@ -326,6 +326,9 @@ namespace QuataZa
                 pd.PrintController = new StandardPrintController();
 
                 pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPage);
+                //预览与预览中的打印都从全部标签开始
+                List<EmsPrintData> queued = new List<EmsPrintData>(printData);
+                pd.BeginPrint += delegate { printData = new List<EmsPrintData>(queued); };
                 int width = 220;
                 int height = 126;
                 width = (int)((width * 100) / 25.4);
@@ -359,6 +362,8 @@ namespace QuataZa
                 {
 
                 }
+                ppd.Dispose();
+                pd.Dispose();
 
             }
             catch (Exception e)
@@ -494,7 +499,7 @@ namespace QuataZa
                     Point p = new Point(635, 220);
                     string number = moneny.ToString("0");
 
-                    string[] numlist = new string[6];
+                    string[] numlist = new string[Math.Max(6, number.Length)];
                     int x = p.X;
                     int y = p.Y;
                     for (int i = 0; i < number.Length; i++)
@@ -664,6 +669,8 @@ namespace QuataZa
             point.Y = point.Y + Y;
 
             g.DrawString(value, font, brush, point.X, point.Y);
+            brush.Dispose();
+            font.Dispose();
         }
 
         private void DrawLine(Graphics objGraphics)

@@ -45,9 +45,10 @@ namespace BrateNex
 
                 int iWidth = 0, iHeight = 0;
 
-                // The template Width and Height are in millimetres.
-                iWidth = GetPointFromMm(_printConfig.Width);
-                iHeight = GetPointFromMm(_printConfig.Height);
+                // The template Width and Height are in millimetres; PaperSize takes hundredths of an
+                // inch.
+                iWidth = (int)Math.Round(_printConfig.Width * 100 / 25.4);
+                iHeight = (int)Math.Round(_printConfig.Height * 100 / 25.4);
                 PaperSize pageSize = new PaperSize("First custom size", iWidth, iHeight);
                 pDoc.DefaultPageSettings.PaperSize = pageSize;
 
@@ -67,6 +68,8 @@ namespace BrateNex
                 {
                     reason = eDlg.Message;
                 }
+                pPDlg.Dispose();
+                pDoc.Dispose();
                 return result;
             }
             catch (Exception ex)
@@ -162,6 +165,7 @@ namespace BrateNex
                     // fields.
                     if (string.IsNullOrEmpty(value))
                     {
+                        drawFont.Dispose();
                         continue;
                     }
                     switch (pcd.DataType)
@@ -250,14 +254,14 @@ namespace BrateNex
                             double? je = Utility.ToInt(value) == null ? null : new double?((double)Utility.ToInt(value).GetValueOrDefault());
                             if (je != null && (je ?? 0d) > 0d)
                             {
-                                // There are six slots, filled from the right (index 0 is the last
-                                // character drawn at the far right). Each slot first gets the
-                                // matching trailing character of FormatString, so a short
-                                // FormatString leaves empty slots on the left.
-                                string[] strArr = new string[6];
+                                // There are six slots, or one per digit of a longer amount, filled
+                                // from the right (index 0 is the last character drawn at the far
+                                // right). Each slot first gets the matching trailing character of
+                                // FormatString, so a short FormatString leaves empty slots on the left.
+                                string[] strArr = new string[Math.Max(6, je.Value.ToString().Length)];
                                 for (int k = 0; k < strArr.Length; k++)
                                 {
-                                    int index = pcd.FormatString.Length - 1 - k;
+                                    int index = (pcd.FormatString ?? "").Length - 1 - k;
                                     show = "";
                                     if (index > -1 && index < pcd.FormatString.Length)
                                     {
@@ -319,12 +323,13 @@ namespace BrateNex
                             }
                             break;
                         case "图片":
-                            // The template Value is the image file path. Without Width and
-                            // Height the image is drawn at its own size.
-                            Image image = Image.FromFile(pcd.Value);
+                            // The template Value, or else the record's value, is the image file
+                            // path. Without Width and Height the image is drawn at its own size.
+                            Image image = Image.FromFile(value);
                             if (null != image)
                             {
                                 DrawImage(objGraphics, new Point(pcd.Left, pcd.Top), size, image);
+                                image.Dispose();
                             }
                             break;
                         case "条形码":
@@ -366,6 +371,7 @@ namespace BrateNex
                             DrawText(objGraphics, new Point(pcd.Left, pcd.Top), size, drawFont, pcd.Alignment, value);
                             break;
                     }
+                    drawFont.Dispose();
                 }
             }
         }
@@ -395,11 +401,14 @@ namespace BrateNex
                     _width = w;
                 }
 
+                img.Dispose();
                 img = b.Encode(codeType, barcode, Color.Black, Color.White, _width, h);
                 objGraphics.DrawImage(img, point);
+                img.Dispose();
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -431,6 +440,7 @@ namespace BrateNex
                 Rectangle drawBounds = new Rectangle(point, size.Value);
                 g.DrawString(value, font, drawBrush, drawBounds, format);
             }
+            drawBrush.Dispose();
         }
 
         public static void Paint_EAN13(string Numbers12bit, Graphics g, Rectangle drawBounds)
@@ -464,10 +474,10 @@ namespace BrateNex
                 }
             }
             char[] countDigit10 = countDigit.ToString().ToCharArray();
-            // The check digit passes when it is 0 or equals 10 minus the last digit of the
-            // weighted sum. For 690123456789? the sum is 6+27+0+3+2+9+4+15+6+21+8+27 = 128, so the
+            // The check digit must equal 10 minus the last digit of the weighted sum, or 0 when that
+            // digit is 0. For 690123456789? the sum is 6+27+0+3+2+9+4+15+6+21+8+27 = 128, so the
             // digit must be 2. Any failure draws nothing at all.
-            if (lastDigit != 0 && lastDigit != (10 - Convert.ToInt32(countDigit10[countDigit10.Length - 1].ToString())))
+            if (lastDigit != (10 - Convert.ToInt32(countDigit10[countDigit10.Length - 1].ToString())) % 10)
             {
                 return;
             }
