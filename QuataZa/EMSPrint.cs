@@ -151,7 +151,7 @@ namespace QuataZa
             )
         {
 
-            int statu = 0;
+            int status = 0;
             try
             {
                 EmsPrintData data = new EmsPrintData();
@@ -170,15 +170,15 @@ namespace QuataZa
                 data.receiverRemark = receiverRemark;
                 data.bch = jxd;
                 data.xuhao = xuhao;
-                data.codMoneny = codMoney;
+                data.codMoney = codMoney;
                 printData.Add(data);                
             }
             catch
             {
-                statu = -1;
+                status = -1;
             }
 
-            return statu;
+            return status;
         }
 
 
@@ -193,8 +193,7 @@ namespace QuataZa
                 p += @"""count"":""" + count + @""",";
                 for (int i = 0; i < count; i++)
                 {
-                    object a = ps[i];
-                    string pname = ((string)a).Replace(@"\", @"\\").Replace(@"""", @"\""");
+                    string pname = ps[i].Replace(@"\", @"\\").Replace(@"""", @"\""");
                     if (i != count - 1)
                     {
                         p += @"""name" + i + @""":""" + pname + @""",";
@@ -317,7 +316,7 @@ namespace QuataZa
         public int print()
         {
             //打印状态 0=成功 1=标签打印组件内部错误
-            int statu = 1;
+            int status = 1;
             try
             {
                 getConfig();
@@ -356,9 +355,9 @@ namespace QuataZa
                     {
                         pd.Print();
                     }
-                    statu = 0;
+                    status = 0;
                 }
-                catch(Exception e)
+                catch
                 {
 
                 }
@@ -366,12 +365,12 @@ namespace QuataZa
                 pd.Dispose();
 
             }
-            catch (Exception e)
+            catch
             {
-                statu = 3;
-                return statu;
+                status = 3;
+                return status;
             }
-            return statu;
+            return status;
         }
 
         private int getFontSizePx(int fontsize)
@@ -396,7 +395,6 @@ namespace QuataZa
             DrawText(objGraphics, new Point(139, 126), new Font("宋体", 10), data.sendName);
             DrawText(objGraphics, new Point(305, 126), new Font("宋体", 10), data.sendPhone);
             DrawText(objGraphics, new Point(150, 148), new Font("宋体", 10), data.sendCompany);
-            int sendaddlen = data.sendAdd.Length;
             string sendadd = data.sendAdd;
 
             if (sendadd.Length > 20)
@@ -487,17 +485,17 @@ namespace QuataZa
 
             DrawText(objGraphics, new Point(690, 409), new Font("宋体", 12), data.receiverRemark);
 
-            if (!string.IsNullOrEmpty(data.codMoneny))
+            if (!string.IsNullOrEmpty(data.codMoney))
             {
                 //保价
-                double moneny = getDouble(data.codMoneny);
-                if (moneny > 0)
+                double money = getDouble(data.codMoney);
+                if (money > 0)
                 {
                     DrawText(objGraphics, new Point(480, 200), new Font("宋体", 12), "√");
-                    DrawText(objGraphics, new Point(556, 200), new Font("宋体", 12), moneny.ToString("###,##0.00"));
+                    DrawText(objGraphics, new Point(556, 200), new Font("宋体", 12), money.ToString("###,##0.00"));
                     //保价金额大写
                     Point p = new Point(635, 220);
-                    string number = moneny.ToString("0");
+                    string number = money.ToString("0");
 
                     string[] numlist = new string[Math.Max(6, number.Length)];
                     int x = p.X;
@@ -591,7 +589,7 @@ namespace QuataZa
             public string receiverAdd="";
             public string receiverPostCode="";
             public string receiverRemark = "";
-            public string codMoneny = "";
+            public string codMoney = "";
         }
 
 
@@ -614,10 +612,10 @@ namespace QuataZa
 
   
 
-        private void DrawMoneny(Graphics objGraphics, Point p, double moneny)
+        private void DrawMoney(Graphics objGraphics, Point p, double money)
         {
-            int intVal1 = (int)moneny;
-            int intVal2 = (int)(moneny * 100) - intVal1 * 100;
+            int intVal1 = (int)money;
+            int intVal2 = (int)(money * 100) - intVal1 * 100;
 
             Point p2 = p;//小数点后
 
