@@ -43,12 +43,10 @@ namespace BrateNex
                 pDoc.PrintController = new StandardPrintController();
                 pDoc.PrintPage += pd_PrintPage;
 
-                int iWidth = 0, iHeight = 0;
-
                 // The template Width and Height are in millimetres; PaperSize takes hundredths of an
                 // inch.
-                iWidth = (int)Math.Round(_printConfig.Width * 100 / 25.4);
-                iHeight = (int)Math.Round(_printConfig.Height * 100 / 25.4);
+                int iWidth = (int)Math.Round(_printConfig.Width * 100 / 25.4);
+                int iHeight = (int)Math.Round(_printConfig.Height * 100 / 25.4);
                 PaperSize pageSize = new PaperSize("First custom size", iWidth, iHeight);
                 pDoc.DefaultPageSettings.PaperSize = pageSize;
 
@@ -87,9 +85,7 @@ namespace BrateNex
         {
             if (_printData.Count > 0)
             {
-                Graphics _GraphicsObject = e.Graphics;
-                Hashtable agroup = _printData[0];
-                PrintData(_GraphicsObject, agroup);
+                PrintData(e.Graphics, _printData[0]);
                 _printData.RemoveAt(0);
                 // HasMorePages is set only while records remain, which makes the last record the
                 // last page.
@@ -144,7 +140,6 @@ namespace BrateNex
         {
             if (_printConfig.ConfigData != null && _printConfig.ConfigData.Count > 0)
             {
-                int num = _printConfig.ConfigData.Count;
                 foreach (UptPrintConfigData pcd in _printConfig.ConfigData)
                 {
                     Font drawFont = new Font(pcd.FontName, pcd.FontSize, pcd.Bold ? FontStyle.Bold : FontStyle.Regular);
@@ -176,16 +171,14 @@ namespace BrateNex
                             // printed.
                             if (value == "now")
                             {
-                                DateTime dt = System.DateTime.Now;
-                                value = dt.ToString();
+                                value = DateTime.Now.ToString();
                             }
                             if (!string.IsNullOrEmpty(pcd.FormatString))
                             {
                                 DateTime? result = Utility.ToDateTime(value);
                                 if (result.HasValue)
                                 {
-                                    DateTime dt = result.Value;
-                                    value = dt.ToString(pcd.FormatString);
+                                    value = result.Value.ToString(pcd.FormatString);
                                 }
                             }
                             DrawText(objGraphics, point, null, drawFont, pcd.Alignment, value);
@@ -196,17 +189,17 @@ namespace BrateNex
                             int pointy = point.Y;
                             // Each character of a postal code is placed separately, 20 units apart
                             // unless Spacing is non-zero. A negative Spacing steps leftwards.
-                            int jg = 20;
+                            int spacing = 20;
                             if (pcd.Spacing != 0)
                             {
-                                jg = pcd.Spacing;
+                                spacing = pcd.Spacing;
                             }
                             for (int k = 0; k < value.Length; k++)
                             {
                                 string str = value.Substring(k, 1);
                                 if (k > 0)
                                 {
-                                    pointx = pointx + jg;
+                                    pointx = pointx + spacing;
                                 }
                                 DrawText(objGraphics, new Point(pointx, pointy), null, drawFont, pcd.Alignment, str);
                             }
@@ -214,34 +207,33 @@ namespace BrateNex
                             break;
                         case "勾选":
                             // A tick is drawn for anything except "0" or "false" (any case).
-                            bool x = true;
+                            bool isFalse = true;
                             if (value != "0")
                             {
                                 if (value.ToLower() != "false")
                                 {
-                                    x = false;
+                                    isFalse = false;
                                 }
                             }
-                            if (!x)
+                            if (!isFalse)
                             {
                                 DrawText(objGraphics, point, null, drawFont, pcd.Alignment, "√");
                             }
                             break;
                         case "金额":
                             #region 金额
-                            double? result2 = Utility.ToDouble(value);
+                            double? amount = Utility.ToDouble(value);
                             string show = "";
-                            if (result2.HasValue)
+                            if (amount.HasValue)
                             {
                                 // With no FormatString, the default double text is printed.
                                 if (string.IsNullOrEmpty(pcd.FormatString))
                                 {
-                                    show = result2.ToString();
+                                    show = amount.ToString();
                                 }
                                 else
                                 {
-                                    double number = result2.Value;
-                                    show = number.ToString(pcd.FormatString);
+                                    show = amount.Value.ToString(pcd.FormatString);
                                 }
                             }
                             DrawText(objGraphics, new Point(pcd.Left, pcd.Top), size, drawFont, pcd.Alignment, show);
@@ -251,8 +243,8 @@ namespace BrateNex
                             #region 金额大写
                             // Empty, unparsable, zero and negative amounts print nothing, because
                             // the block below runs only for a value above zero.
-                            double? je = Utility.ToInt(value) == null ? null : new double?((double)Utility.ToInt(value).GetValueOrDefault());
-                            if (je != null && (je ?? 0d) > 0d)
+                            double? je = Utility.ToInt(value);
+                            if (je > 0d)
                             {
                                 // There are six slots, or one per digit of a longer amount, filled
                                 // from the right (index 0 is the last character drawn at the far
@@ -269,8 +261,7 @@ namespace BrateNex
                                     }
                                     strArr[k] = show;
                                 }
-                                double number0 = je.Value;
-                                string value0 = number0.ToString();
+                                string value0 = je.Value.ToString();
                                 // Drawing starts at the right edge (Left + Width) and steps left
                                 // by Spacing for each further slot.
                                 int pointx0 = point.X + pcd.Width;
@@ -287,7 +278,7 @@ namespace BrateNex
                                 }
                                 for (int k = 0; k < strArr.Length; k++)
                                 {
-                                    show = strArr[k].ToString();
+                                    show = strArr[k];
                                     if (k > 0)
                                     {
                                         pointx0 = pointx0 - pcd.Spacing;
@@ -300,15 +291,15 @@ namespace BrateNex
                         case "是否":
                             // Same rule as 勾选. With Cfalse set and Spacing above 0, a false
                             // value puts the tick Spacing units to the right, e.g. in a "No" box.
-                            x = true;
+                            isFalse = true;
                             if (value != "0")
                             {
                                 if (value.ToLower() != "false")
                                 {
-                                    x = false;
+                                    isFalse = false;
                                 }
                             }
-                            if (!x)
+                            if (!isFalse)
                             {
                                 DrawText(objGraphics, point, null, drawFont, pcd.Alignment, "√");
                             }
@@ -343,8 +334,6 @@ namespace BrateNex
                                     // name. Only EAN13, CODE39 and CODE128 are drawn; other types
                                     // print nothing.
                                     BarcodeLib.TYPE codetype = (TYPE)Enum.Parse(typeof(TYPE), pcd.CodeType, true);
-                                    int codeheight = pcd.Height;
-                                    int codewidth = pcd.Width;
                                     // Barcodes take a different offset from text: (OffsetXMm +
                                     // mypw) millimetres times 100/25.4, truncated. With OffsetXMm
                                     // = 5 this gives (5 - 3) * 100 / 25.4 = 7.87, so 7 units are
@@ -355,12 +344,12 @@ namespace BrateNex
                                     switch (codetype)
                                     {
                                         case BarcodeLib.TYPE.EAN13:
-                                            Rectangle Rect = new Rectangle(new Point(px, py), new Size(codewidth, codeheight));
+                                            Rectangle Rect = new Rectangle(new Point(px, py), new Size(pcd.Width, pcd.Height));
                                             Paint_EAN13(value, objGraphics, Rect);
                                             break;
                                         case BarcodeLib.TYPE.CODE39:
                                         case BarcodeLib.TYPE.CODE128:
-                                            DrawBarCode(objGraphics, new Point(px, py), value, codewidth, codeheight, codetype);
+                                            DrawBarCode(objGraphics, new Point(px, py), value, pcd.Width, pcd.Height, codetype);
                                             break;
                                     }
                                 }
@@ -443,13 +432,12 @@ namespace BrateNex
             drawBrush.Dispose();
         }
 
-        public static void Paint_EAN13(string Numbers12bit, Graphics g, Rectangle drawBounds)
+        public static void Paint_EAN13(string code, Graphics g, Rectangle drawBounds)
         {
-            string Str = Numbers12bit;
-            char[] Chr = Str.ToCharArray();
+            char[] Chr = code.ToCharArray();
             // Drawing needs exactly 13 digits. Any other length or any non-digit returns silently
             // without drawing.
-            if (Str.Length != 13) return;
+            if (code.Length != 13) return;
             foreach (char C in Chr)
             {
                 if (!char.IsDigit(C)) return;
@@ -491,75 +479,65 @@ namespace BrateNex
             //绘制条码图形
             my_left = my_left + 10;//继续绘制图形用的
             //规定在前面加上101
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
             //用第1个数字判断用A/B表,true:A表示奇数编码,false:B表示偶数编码
-            bool[] au2 = new bool[6] { false, false, false, false, false, false };
+            bool[] oddParity = new bool[6] { false, false, false, false, false, false };
             switch (Chr[0])
             {
                 case '0':
-                    au2[0] = true; au2[1] = true; au2[2] = true; au2[3] = true; au2[4] = true; au2[
-5] = true; break;
+                    oddParity[0] = true; oddParity[1] = true; oddParity[2] = true; oddParity[3] = true; oddParity[4] = true; oddParity[5] = true; break;
                 case '1':
-                    au2[0] = true; au2[1] = true; au2[2] = false; au2[3] = true; au2[4] = false; au2[
-5] = false; break;
+                    oddParity[0] = true; oddParity[1] = true; oddParity[2] = false; oddParity[3] = true; oddParity[4] = false; oddParity[5] = false; break;
                 case '2':
-                    au2[0] = true; au2[1] = true; au2[2] = false; au2[3] = false; au2[4] = true; au2[
-5] = false; break;
+                    oddParity[0] = true; oddParity[1] = true; oddParity[2] = false; oddParity[3] = false; oddParity[4] = true; oddParity[5] = false; break;
                 case '3':
-                    au2[0] = true; au2[1] = true; au2[2] = false; au2[3] = false; au2[4] = false; au2[
-5] = true; break;
+                    oddParity[0] = true; oddParity[1] = true; oddParity[2] = false; oddParity[3] = false; oddParity[4] = false; oddParity[5] = true; break;
                 case '4':
-                    au2[0] = true; au2[1] = false; au2[2] = true; au2[3] = true; au2[4] = false; au2[
-5] = false; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = true; oddParity[3] = true; oddParity[4] = false; oddParity[5] = false; break;
                 case '5':
-                    au2[0] = true; au2[1] = false; au2[2] = false; au2[3] = true; au2[4] = true; au2[
-5] = false; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = false; oddParity[3] = true; oddParity[4] = true; oddParity[5] = false; break;
                 case '6':
-                    au2[0] = true; au2[1] = false; au2[2] = false; au2[3] = false; au2[4] = true; au2[
-5] = true; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = false; oddParity[3] = false; oddParity[4] = true; oddParity[5] = true; break;
                 case '7':
-                    au2[0] = true; au2[1] = false; au2[2] = true; au2[3] = false; au2[4] = true; au2[5
-] = false; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = true; oddParity[3] = false; oddParity[4] = true; oddParity[5] = false; break;
                 case '8':
-                    au2[0] = true; au2[1] = false; au2[2] = true; au2[3] = false; au2[4] = false; au2[5
-] = true; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = true; oddParity[3] = false; oddParity[4] = false; oddParity[5] = true; break;
                 case '9':
-                    au2[0] = true; au2[1] = false; au2[2] = false; au2[3] = true; au2[4] = false; au2[5
-] = true; break;
+                    oddParity[0] = true; oddParity[1] = false; oddParity[2] = false; oddParity[3] = true; oddParity[4] = false; oddParity[5] = true; break;
             }
             //第1组6个字元的编码
-            string res8 = "";
+            string leftBits = "";
             for (int i = 0; i < 6; i++)
             {
-                if (au2[i] == true)
+                if (oddParity[i] == true)
                 {//奇数编码字元表
                     switch (Chr[i + 1])
                     {
                         case '0':
-                            res8 = res8 + "0001101"; break;
+                            leftBits = leftBits + "0001101"; break;
                         case '1':
-                            res8 = res8 + "0011001"; break;
+                            leftBits = leftBits + "0011001"; break;
                         case '2':
-                            res8 = res8 + "0010011"; break;
+                            leftBits = leftBits + "0010011"; break;
                         case '3':
-                            res8 = res8 + "0111101"; break;
+                            leftBits = leftBits + "0111101"; break;
                         case '4':
-                            res8 = res8 + "0100011"; break;
+                            leftBits = leftBits + "0100011"; break;
                         case '5':
-                            res8 = res8 + "0110001"; break;
+                            leftBits = leftBits + "0110001"; break;
                         case '6':
-                            res8 = res8 + "0101111"; break;
+                            leftBits = leftBits + "0101111"; break;
                         case '7':
-                            res8 = res8 + "0111011"; break;
+                            leftBits = leftBits + "0111011"; break;
                         case '8':
-                            res8 = res8 + "0110111"; break;
+                            leftBits = leftBits + "0110111"; break;
                         case '9':
-                            res8 = res8 + "0001011"; break;
+                            leftBits = leftBits + "0001011"; break;
                     }
                 }
                 else
@@ -567,156 +545,152 @@ namespace BrateNex
                     switch (Chr[i + 1])
                     {
                         case '0':
-                            res8 = res8 + "0100111"; break;
+                            leftBits = leftBits + "0100111"; break;
                         case '1':
-                            res8 = res8 + "0110011"; break;
+                            leftBits = leftBits + "0110011"; break;
                         case '2':
-                            res8 = res8 + "0011011"; break;
+                            leftBits = leftBits + "0011011"; break;
                         case '3':
-                            res8 = res8 + "0100001"; break;
+                            leftBits = leftBits + "0100001"; break;
                         case '4':
-                            res8 = res8 + "0011101"; break;
+                            leftBits = leftBits + "0011101"; break;
                         case '5':
-                            res8 = res8 + "0111001"; break;
+                            leftBits = leftBits + "0111001"; break;
                         case '6':
-                            res8 = res8 + "0000101"; break;
+                            leftBits = leftBits + "0000101"; break;
                         case '7':
-                            res8 = res8 + "0010001"; break;
+                            leftBits = leftBits + "0010001"; break;
                         case '8':
-                            res8 = res8 + "0001001"; break;
+                            leftBits = leftBits + "0001001"; break;
                         case '9':
-                            res8 = res8 + "0010111"; break;
+                            leftBits = leftBits + "0010111"; break;
                     }
                 }
             }
             //绘制条码文字
-            string word8 = Numbers12bit.Substring(1, 6);
-            string dis8 = "";
+            string leftDigits = code.Substring(1, 6);
+            string leftText = "";
             for (int i = 0; i < 6; i++)
             {
-                if (string.IsNullOrEmpty(dis8))
+                if (string.IsNullOrEmpty(leftText))
                 {
-                    dis8 = word8.Substring(0, 1);
+                    leftText = leftDigits.Substring(0, 1);
                 }
                 else
                 {
-                    dis8 = dis8 + " " + word8.Substring(i, 1);
+                    leftText = leftText + " " + leftDigits.Substring(i, 1);
                 }
             }
             // The human-readable digits are drawn before the bars, so they start at the same x as
             // the first data module.
-            g.DrawString(dis8, PrintWordFont, new SolidBrush(Color.Black), my_left, (drawBounds.Y + drawBounds.Height - 12));
+            g.DrawString(leftText, PrintWordFont, new SolidBrush(Color.Black), my_left, (drawBounds.Y + drawBounds.Height - 12));
             //绘制条码图形
-            char[] c81 = res8.ToCharArray();
-            for (int i = 0; i < c81.Length; i++)
+            char[] bits = leftBits.ToCharArray();
+            for (int i = 0; i < bits.Length; i++)
             {
-                if (c81[i] == '1')
+                if (bits[i] == '1')
                 {
                     // Data bars stop 12 units above the bottom to leave room for the digit text.
                     // The guard bars run the full height.
-                    g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left,
- (float)(drawBounds.Y + drawBounds.Height - 12));
+                    g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height - 12);
                 }
                 else
                 {
-                    g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left
-, (float)(drawBounds.Y + drawBounds.Height - 12));
+                    g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height - 12);
                 }
                 my_left = my_left + barWidth;
             }
             //在这6个字元后加上01010用来分割左右两组条码
-            g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
             //右侧第2组6组编码规律是固定的都是偶数编码
-            string res9 = "";
+            string rightBits = "";
             for (int i = 7; i < 13; i++)
             {
                 switch (Chr[i])
                 {
                     case '0':
-                        res9 = res9 + "1110010"; break;
+                        rightBits = rightBits + "1110010"; break;
                     case '1':
-                        res9 = res9 + "1100110"; break;
+                        rightBits = rightBits + "1100110"; break;
                     case '2':
-                        res9 = res9 + "1101100"; break;
+                        rightBits = rightBits + "1101100"; break;
                     case '3':
-                        res9 = res9 + "1000010"; break;
+                        rightBits = rightBits + "1000010"; break;
                     case '4':
-                        res9 = res9 + "1011100"; break;
+                        rightBits = rightBits + "1011100"; break;
                     case '5':
-                        res9 = res9 + "1001110"; break;
+                        rightBits = rightBits + "1001110"; break;
                     case '6':
-                        res9 = res9 + "1010000"; break;
+                        rightBits = rightBits + "1010000"; break;
                     case '7':
-                        res9 = res9 + "1000100"; break;
+                        rightBits = rightBits + "1000100"; break;
                     case '8':
-                        res9 = res9 + "1001000"; break;
+                        rightBits = rightBits + "1001000"; break;
                     case '9':
-                        res9 = res9 + "1110100"; break;
+                        rightBits = rightBits + "1110100"; break;
                 }
             }
             //绘制条码文字
-            string word9 = Numbers12bit.Substring(7, 6);
-            string dis9 = "";
+            string rightDigits = code.Substring(7, 6);
+            string rightText = "";
             for (int i = 0; i < 6; i++)
             {
-                if (string.IsNullOrEmpty(dis9))
+                if (string.IsNullOrEmpty(rightText))
                 {
-                    dis9 = word9.Substring(0, 1);
+                    rightText = rightDigits.Substring(0, 1);
                 }
                 else
                 {
-                    dis9 = dis9 + " " + word9.Substring(i, 1);
+                    rightText = rightText + " " + rightDigits.Substring(i, 1);
                 }
             }
-            g.DrawString(dis9, PrintWordFont, new SolidBrush(Color.Black), my_left, (drawBounds.Y + drawBounds.Height - 12));
+            g.DrawString(rightText, PrintWordFont, new SolidBrush(Color.Black), my_left, (drawBounds.Y + drawBounds.Height - 12));
 
             //绘制条码图形
-            c81 = res9.ToCharArray();
-            for (int i = 0; i < c81.Length; i++)
+            bits = rightBits.ToCharArray();
+            for (int i = 0; i < bits.Length; i++)
             {
-                if (c81[i] == '1')
+                if (bits[i] == '1')
                 {
-                    g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left
-, (float)(drawBounds.Y + drawBounds.Height - 12));
+                    g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height - 12);
                 }
                 else
                 {
-                    g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left
-, (float)(drawBounds.Y + drawBounds.Height - 12));
+                    g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height - 12);
                 }
                 my_left = my_left + barWidth;
             }
             //规定在最后加上101
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.White, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.White, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
             my_left = my_left + barWidth;
-            g.DrawLine(new Pen(Color.Black, barWidth), my_left, (float)drawBounds.Y, my_left, (float)(drawBounds.Y + drawBounds.Height));
+            g.DrawLine(new Pen(Color.Black, barWidth), my_left, drawBounds.Y, my_left, drawBounds.Y + drawBounds.Height);
         }
 
         /// <summary>
         /// 打印Code39码
         /// </summary>
-        /// <param name="Numbers12bit">写入条码的值</param>
+        /// <param name="code">写入条码的值</param>
         /// <param name="g">打印对象</param>
         /// <param name="drawBounds">打印对象范围</param>
-        public static void GetCode39(string Numbers12bit, Graphics g, Rectangle drawBounds)
+        public static void GetCode39(string code, Graphics g, Rectangle drawBounds)
         {
-            float left = (float)drawBounds.X;
-            float top = (float)drawBounds.Y;
+            float left = drawBounds.X;
+            float top = drawBounds.Y;
             float widebarWidth = 2F;
             float narrowbarWidth = 1F;
             int barHeight = drawBounds.Height;
-            int strLen = Numbers12bit.Length;
+            int strLen = code.Length;
             // The same nine-element pattern opens and closes the code. '*' is rejected as data
             // because it is the start/stop character.
             string result = "010010100";
@@ -732,14 +706,13 @@ namespace BrateNex
          "011010000", "010000101", "110000100", "011000100", "010101000", 
          "010100010", "010001010", "000101010", "010010100"
         };
-            Numbers12bit = Numbers12bit.ToUpper();
-            Graphics graphics = g;
+            code = code.ToUpper();
             for (int i = 0; i < strLen; i++)
             {
-                int index = cmpstr.IndexOf(Numbers12bit[i]);
-                if (index == -1 || Numbers12bit[i] == '*')
+                int index = cmpstr.IndexOf(code[i]);
+                if (index == -1 || code[i] == '*')
                 {
-                    graphics.DrawString("含有非法字元", SystemFonts.DefaultFont, Brushes.Red, left, top);
+                    g.DrawString("含有非法字元", SystemFonts.DefaultFont, Brushes.Red, left, top);
                     return;
                 }
                 // A narrow gap ('0') goes before every character's nine elements.
@@ -753,7 +726,7 @@ namespace BrateNex
                 // positions are bars and odd positions are spaces, so the string must keep strict
                 // bar/space alternation.
                 float barWidth = result[k] == '1' ? widebarWidth : narrowbarWidth;
-                graphics.FillRectangle(k % 2 == 0 ? Brushes.Black : Brushes.White, left, top, barWidth, (float)barHeight);
+                g.FillRectangle(k % 2 == 0 ? Brushes.Black : Brushes.White, left, top, barWidth, barHeight);
                 left += barWidth;
             }
         }
@@ -764,18 +737,14 @@ namespace BrateNex
         /// </summary>
         private int GetPointFromMm(double p)
         {
-            double pd0 = p * 96;
-            int p0 = (int)Math.Round(pd0 / 25.4);
-            return p0;
+            return (int)Math.Round(p * 96 / 25.4);
         }
         /// <summary>
         /// Inverse at 96 per inch, truncated rather than rounded: 378 gives 100.01, so 100.
         /// </summary>
         private int GetMmFromPoint(int p)
         {
-            double pd0 = p * 25.4;
-            int p0 = (int)(pd0 / 96);
-            return p0;
+            return (int)(p * 25.4 / 96);
         }
     }
 
@@ -839,7 +808,7 @@ namespace BrateNex
         private string _dataType;
         private string _formatString;
         private string _value;
-        private int _jg;
+        private int _spacing;
         private bool _cfalse;
         private StringAlignment _alignment;
         private string _codeType;
@@ -941,8 +910,8 @@ namespace BrateNex
         /// </summary>
         public int Spacing
         {
-            get { return _jg; }
-            set { _jg = value; }
+            get { return _spacing; }
+            set { _spacing = value; }
         }
         public bool Cfalse
         {
