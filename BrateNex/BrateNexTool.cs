@@ -216,15 +216,15 @@ namespace BrateNex
                         data.FontName = "宋体";
                     }
                     string alignment = GetJsonStr(item, "alignment").ToLower();
-                    if (alignment.ToLower() == "left")
+                    if (alignment == "left")
                     {
                         data.Alignment = StringAlignment.Near;
                     }
-                    if (alignment.ToLower() == "center")
+                    if (alignment == "center")
                     {
                         data.Alignment = StringAlignment.Center;
                     }
-                    if (alignment.ToLower() == "right")
+                    if (alignment == "right")
                     {
                         data.Alignment = StringAlignment.Far;
                     }
@@ -419,7 +419,7 @@ namespace BrateNex
         {
             object value = obj[key];
             string result = "";
-            if (!(null == value))
+            if (null != value)
             {
                 try
                 {
@@ -436,7 +436,7 @@ namespace BrateNex
         {
             object value = obj[key];
             string result = "";
-            if (!(null == value))
+            if (null != value)
             {
                 try
                 {
